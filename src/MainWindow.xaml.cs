@@ -70,22 +70,20 @@ namespace VideoGuard
                         break;
                 }
             }
-            // Marks the following row as waiting. With count 0 to 2, only rows 1 to 3 get the
-            // marker.
-            if (this.count < 3)
+            // Marks the following row, if any, as waiting.
+            if (this.count + 1 < this.sd.Count)
             {
                 this.sd[this.count + 1].color_1 = "Black";
                 this.sd[this.count + 1].imageurl = "Resource/等待.png";
             }
-            // Invoke is synchronous, so the count == 3 test below still sees the value before
-            // count++.
+            // Invoke is synchronous, so the count test below still sees the value before count++.
             base.Dispatcher.Invoke(new Action(delegate
             {
                 // DateSet raises no change notifications, so the list must be refreshed to show
                 // the new values.
                 this.listbox.Items.Refresh();
-                // The timer starts when the result for row index 3, the fourth check, is handled.
-                if (this.count == 3)
+                // The timer starts when the result for the last row is handled.
+                if (this.count == this.sd.Count - 1)
                 {
                     this.timer.Interval = TimeSpan.FromMilliseconds(1000.0);
                     this.timer.Tick += new EventHandler(this.timer_Tick);
@@ -188,7 +186,6 @@ namespace VideoGuard
             manger.AddTask(task3);
             manger.AddTask(task4);
             manger.AddTask(task5);
-            manger.Start();
             // Row 0 needs its waiting marker here, because Ac_ReceivedInfo only marks the rows
             // after it.
             this.sd[0].color_1 = "Black";
@@ -199,6 +196,8 @@ namespace VideoGuard
             task3.ReceivedInfo += new EventHandler<ResultEventArgs>(this.Ac_ReceivedInfo);
             task4.ReceivedInfo += new EventHandler<ResultEventArgs>(this.Ac_ReceivedInfo);
             task5.ReceivedInfo += new EventHandler<ResultEventArgs>(this.Ac_ReceivedInfo);
+            // Started only once every handler is attached, so no result is missed.
+            manger.Start();
         }
 
         private void Button_Click_1(object sender, RoutedEventArgs e)

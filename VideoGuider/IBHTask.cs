@@ -1,0 +1,11 @@
+namespace VideoGuider
+{
+    using System;
+
+    public interface IBHTask
+    {
+        event EventHandler<ResultEventArgs> ReceivedInfo;
+
+        void Run();
+    }
+}
