@@ -18,7 +18,11 @@ namespace VideoGuider
                 key => key.GetValue("DriverDesc") != null);
             // Windows leaves LastUsedTimeStop at 0 while a program has the camera open.
             bool inUse = AnySubKey(Registry.CurrentUser, @"SOFTWARE\Microsoft\Windows\CurrentVersion\CapabilityAccessManager\ConsentStore\webcam\NonPackaged",
-                key => key.GetValue("LastUsedTimeStop") != null && Convert.ToInt64(key.GetValue("LastUsedTimeStop")) == 0);
+                key =>
+                {
+                    object stop = key.GetValue("LastUsedTimeStop");
+                    return stop != null && Convert.ToInt64(stop) == 0;
+                });
             return found && !inUse;
         }
 
