@@ -37,38 +37,34 @@ namespace VideoGuard
 
         private void Ac_ReceivedInfo(object sender, ResultEventArgs e)
         {
-            string content;
             // A null or unrecognised Content leaves the row unchanged, but count still advances.
-            if ((content = e.Content) != null)
+            switch (e.Content)
             {
-                switch (content)
-                {
-                    case "Seccess":
-                        this.sd[this.count].imageurl = "Resource/完成.png";
-                        this.sd[this.count].result = "已完成";
-                        this.sd[this.count].color_2 = "Green";
-                        break;
+                case "Seccess":
+                    this.sd[this.count].imageurl = "Resource/完成.png";
+                    this.sd[this.count].result = "已完成";
+                    this.sd[this.count].color_2 = "Green";
+                    break;
 
-                    case "Normal":
-                        this.sd[this.count].imageurl = "Resource/完成.png";
-                        this.sd[this.count].result = "正常";
-                        this.sd[this.count].color_2 = "Green";
-                        break;
+                case "Normal":
+                    this.sd[this.count].imageurl = "Resource/完成.png";
+                    this.sd[this.count].result = "正常";
+                    this.sd[this.count].color_2 = "Green";
+                    break;
 
-                    // Error and Exception both set color_2 to "Red", which timer_Tick reports as a
-                    // problem.
-                    case "Error":
-                        this.sd[this.count].imageurl = "Resource/失败.png";
-                        this.sd[this.count].result = "失败";
-                        this.sd[this.count].color_2 = "Red";
-                        break;
+                // Error and Exception both set color_2 to "Red", which timer_Tick reports as a
+                // problem.
+                case "Error":
+                    this.sd[this.count].imageurl = "Resource/失败.png";
+                    this.sd[this.count].result = "失败";
+                    this.sd[this.count].color_2 = "Red";
+                    break;
 
-                    case "Exception":
-                        this.sd[this.count].imageurl = "Resource/异常.png";
-                        this.sd[this.count].result = "异常";
-                        this.sd[this.count].color_2 = "Red";
-                        break;
-                }
+                case "Exception":
+                    this.sd[this.count].imageurl = "Resource/异常.png";
+                    this.sd[this.count].result = "异常";
+                    this.sd[this.count].color_2 = "Red";
+                    break;
             }
             // Marks the following row, if any, as waiting.
             if (this.count + 1 < this.sd.Count)
@@ -77,7 +73,7 @@ namespace VideoGuard
                 this.sd[this.count + 1].imageurl = "Resource/等待.png";
             }
             // Invoke is synchronous, so the count test below still sees the value before count++.
-            base.Dispatcher.Invoke(new Action(delegate
+            this.Dispatcher.Invoke(new Action(delegate
             {
                 // DateSet raises no change notifications, so the list must be refreshed to show
                 // the new values.
@@ -86,10 +82,10 @@ namespace VideoGuard
                 if (this.count == this.sd.Count - 1)
                 {
                     this.timer.Interval = TimeSpan.FromMilliseconds(1000.0);
-                    this.timer.Tick += new EventHandler(this.timer_Tick);
+                    this.timer.Tick += this.timer_Tick;
                     this.timer.Start();
                 }
-            }), new object[0]);
+            }));
             this.count++;
         }
 
@@ -162,12 +158,12 @@ namespace VideoGuard
 
         private void Window_MouseLeftButtonDown_1(object sender, MouseButtonEventArgs e)
         {
-            base.DragMove();
+            this.DragMove();
         }
 
         private void Btn_Close_Click(object sender, RoutedEventArgs e)
         {
-            base.Close();
+            this.Close();
         }
 
         private void Button_Click(object sender, RoutedEventArgs e)
@@ -191,23 +187,23 @@ namespace VideoGuard
             this.sd[0].color_1 = "Black";
             this.sd[0].imageurl = "Resource/等待.png";
             this.listbox.Items.Refresh();
-            task.ReceivedInfo += new EventHandler<ResultEventArgs>(this.Ac_ReceivedInfo);
-            task2.ReceivedInfo += new EventHandler<ResultEventArgs>(this.Ac_ReceivedInfo);
-            task3.ReceivedInfo += new EventHandler<ResultEventArgs>(this.Ac_ReceivedInfo);
-            task4.ReceivedInfo += new EventHandler<ResultEventArgs>(this.Ac_ReceivedInfo);
-            task5.ReceivedInfo += new EventHandler<ResultEventArgs>(this.Ac_ReceivedInfo);
+            task.ReceivedInfo += this.Ac_ReceivedInfo;
+            task2.ReceivedInfo += this.Ac_ReceivedInfo;
+            task3.ReceivedInfo += this.Ac_ReceivedInfo;
+            task4.ReceivedInfo += this.Ac_ReceivedInfo;
+            task5.ReceivedInfo += this.Ac_ReceivedInfo;
             // Started only once every handler is attached, so no result is missed.
             manger.Start();
         }
 
         private void Button_Click_1(object sender, RoutedEventArgs e)
         {
-            base.Close();
+            this.Close();
         }
 
         private void Btn_SX_Click(object sender, RoutedEventArgs e)
         {
-            base.WindowState = WindowState.Minimized;
+            this.WindowState = WindowState.Minimized;
         }
 
         public static void UpdateSoftBaseInfoToRegist(string SoftName, int Version)
