@@ -103,12 +103,12 @@ namespace VideoGuard
                 this.Gd1.Visibility = Visibility.Hidden;
                 this.Gd2.Visibility = Visibility.Visible;
                 int index = 1;
-                int num2 = 0;
+                int problems = 0;
                 for (int i = 0; i < this.sd.Count; i++)
                 {
                     string str = string.Empty;
-                    // index and num2 both count "Red" rows. The first match replaces tb.Text and
-                    // later ones append, e.g. "1.…\r\n2.…\r\n".
+                    // index and problems both count "Red" rows. The first match replaces tb.Text
+                    // and later ones append, e.g. "1.…\r\n2.…\r\n".
                     if (this.sd[i].color_2 == "Red")
                     {
                         switch (i)
@@ -146,10 +146,10 @@ namespace VideoGuard
                             this.tb.Text = this.tb.Text + index.ToString() + "." + str + "\r\n";
                         }
                         index++;
-                        num2++;
+                        problems++;
                     }
                 }
-                if (num2 == 0)
+                if (problems == 0)
                 {
                     this.tb.Text = "软件环境配置良好，暂未检测到问题";
                 }
@@ -211,10 +211,10 @@ namespace VideoGuard
             try
             {
                 RegistryKey currentUser = Registry.CurrentUser;
-                RegistryKey key2 = currentUser.CreateSubKey(@"SOFTWARE\ALRAVO\" + SoftName);
+                RegistryKey key = currentUser.CreateSubKey(@"SOFTWARE\ALRAVO\" + SoftName);
                 // An int is stored as a DWORD under HKCU\SOFTWARE\ALRAVO\<SoftName>.
-                key2.SetValue("Version", Version);
-                key2.Close();
+                key.SetValue("Version", Version);
+                key.Close();
                 currentUser.Close();
             }
             catch (Exception)
